@@ -1,8 +1,6 @@
 using Galsator.Common.Helpers;
 using Galsator.Common.Rest.Exceptions;
 using Galsator.Common.Rest.Model;
-using Galsator.Rest.Proxy.interfaces;
-using Galsator.Rest.Proxy.transfer;
 using Galsator.Utility;
 using System;
 using System.Collections.Generic;
