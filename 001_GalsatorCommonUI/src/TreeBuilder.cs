@@ -288,7 +288,7 @@ namespace Galsator.Common.UI
                 if (matterCount > 0)
                 {
                     TreeNode paginNextNode = CreatePaginationNode(imageIndex, "matters", "Next");
-                    filterNode.Nodes.Insert(filterNode.Nodes.Count + 1, paginNextNode);
+                    filterNode.Nodes.Insert(filterNode.Nodes.Count, paginNextNode);
                 }
             }
         }
@@ -391,7 +391,7 @@ namespace Galsator.Common.UI
                 if (entityCount > 0)
                 {
                     TreeNode paginNextNode = CreatePaginationNode(imageIndex, "entities", "Next");
-                    selectedNode.Nodes.Insert(selectedNode.Nodes.Count + 1, paginNextNode);
+                    selectedNode.Nodes.Insert(selectedNode.Nodes.Count, paginNextNode);
                 }
             }
         }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using log4net.Appender;
 using log4net.Config;
 using log4net.Core;
+using Xunit;
 
 namespace Galsator.Tests
 {
@@ -51,6 +53,37 @@ namespace Galsator.Tests
                 action();
             }
             return Messages();
+        }
+
+        /// <summary>
+        /// Pumps the window messages until done holds, for at most 30 seconds.
+        /// </summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// The control of that Name on the form.
+        /// </summary>
+        public static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Raises a control's event the way its window does, through its On method.
+        /// </summary>
+        public static void Raise(Control control, string onEvent, EventArgs e)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
+                .Invoke(control, new object[] { e });
         }
 
         /// <summary>

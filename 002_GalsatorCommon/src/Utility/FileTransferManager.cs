@@ -550,6 +550,19 @@ namespace Galsator.Common.Utility
             public string versionComments { get; private set; }
 
             public Stream content { get; private set; }
+
+            /// <summary>
+            /// Initialize a file object for check-in request, must include a file and its new content
+            /// </summary>
+            public CheckInUploadInfo(FileObject file, Stream content, string versionComments, bool initialStateCheckedOutByMe)
+            {
+                this.file = file;
+                this.fileName = file.Name;
+                this.fileID = file.Id;
+                this.content = content;
+                this.versionComments = versionComments;
+                this.initialStateCheckedOutByMe = initialStateCheckedOutByMe;
+            }
         }
 
         /// <summary>
