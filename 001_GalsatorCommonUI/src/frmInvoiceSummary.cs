@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Galsator.Common.Rest.Model;
@@ -13,7 +14,7 @@ namespace GalsatorOutlookAddIn
         private Label invoiceName;
         private Label invoiceId;
 
-        public frmInvoiceSummary(IOfficeService officeService, Invoice invoice, System.Action refresh)
+        public frmInvoiceSummary(IOfficeService officeService, Invoice invoice, Action refresh)
         {
             InitializeComponent();
             invoiceName.Text = invoice.Name;

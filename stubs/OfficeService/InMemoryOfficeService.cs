@@ -144,20 +144,17 @@ namespace Galsator.Stubs
 
         public List<Matter> GetFilteredMatters(MatterType matterType, Filter filter, int pageNumber, int pageSize)
         {
-            List<string> items = FindFilter(filter.Id).Items;
-            return Page(items.Select(id => matters.FirstOrDefault(m => m.Id == id && m.TypeId == matterType.Id)).Where(m => m != null), pageNumber, pageSize);
+            return FilteredPage(filter, matters.Where(m => m.TypeId == matterType.Id), m => m.Id, pageNumber, pageSize);
         }
 
         public List<Entity> GetFilteredEntities(Filter filter, int pageNumber, int pageSize)
         {
-            List<string> items = FindFilter(filter.Id).Items;
-            return Page(items.Select(id => entities.FirstOrDefault(e => e.Id == id)).Where(e => e != null), pageNumber, pageSize);
+            return FilteredPage(filter, entities, e => e.Id, pageNumber, pageSize);
         }
 
         public List<Invoice> GetFilteredInvoices(Filter filter, int pageNumber, int pageSize)
         {
-            List<string> items = FindFilter(filter.Id).Items;
-            return Page(items.Select(id => invoices.FirstOrDefault(i => i.Id == id)).Where(i => i != null), pageNumber, pageSize);
+            return FilteredPage(filter, invoices, i => i.Id, pageNumber, pageSize);
         }
 
         public FolderObject GetFolder(string id)
@@ -333,6 +330,14 @@ namespace Galsator.Stubs
             {
                 items.Add(identifier.Id);
             }
+        }
+
+        /// <summary>
+        /// The items that the filter holds, in its order, paged.
+        /// </summary>
+        private List<T> FilteredPage<T>(Filter filter, IEnumerable<T> items, Func<T, string> id, int pageNumber, int pageSize)
+        {
+            return Page(FindFilter(filter.Id).Items.SelectMany(held => items.Where(item => id(item) == held)), pageNumber, pageSize);
         }
 
         /// <summary>
