@@ -178,9 +178,10 @@ namespace Galsator.Example
                     return;
                 }
 
+                // The uploads report only their end, so the bar takes no steps and fills on close.
                 frmTransferProgress progress = new frmTransferProgress("Uploading " + uploads.Count + " file(s) to " + folder.Name,
-                    FormStartPosition.CenterParent, 100 / uploads.Count);
-                progress.fileName.Text = string.Join(", ", uploads.Select(u => u.fileName));
+                    FormStartPosition.CenterParent, 0);
+                progress.update(string.Join(", ", uploads.Select(u => u.fileName)));
                 FileTransferManager.GetInstance().startBulkFileUploads(uploads.Cast<IFileUploadInfo>().ToList(), (s, args) =>
                 {
                     progress.close();

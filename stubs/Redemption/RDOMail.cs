@@ -42,8 +42,8 @@ namespace Redemption
             {
                 mail.SenderName = msg.Sender?.DisplayName;
                 mail.SenderEmailAddress = msg.Sender?.Email;
-                mail.To = JoinNames(msg.Recipients.Where(r => r.Type == RecipientType.To).Select(r => r.DisplayName ?? r.Email));
-                mail.CC = JoinNames(msg.Recipients.Where(r => r.Type == RecipientType.Cc).Select(r => r.DisplayName ?? r.Email));
+                mail.To = JoinNames(msg.Recipients.Where(r => r.Type == RecipientType.To).Select(r => NameOf(r.DisplayName, r.Email)));
+                mail.CC = JoinNames(msg.Recipients.Where(r => r.Type == RecipientType.Cc).Select(r => NameOf(r.DisplayName, r.Email)));
                 mail.Subject = msg.Subject;
                 mail.SentOn = msg.SentOn.HasValue ? msg.SentOn.Value.LocalDateTime : default(DateTime);
                 mail.Attachments = msg.Attachments.ToList();
@@ -65,8 +65,8 @@ namespace Redemption
             MsgReader.Mime.Header.MessageHeader headers = imported.Headers;
             SenderName = headers.From?.DisplayName;
             SenderEmailAddress = headers.From?.Address;
-            To = JoinNames(headers.To.Select(a => String.IsNullOrEmpty(a.DisplayName) ? a.Address : a.DisplayName));
-            CC = JoinNames(headers.Cc.Select(a => String.IsNullOrEmpty(a.DisplayName) ? a.Address : a.DisplayName));
+            To = JoinNames(headers.To.Select(a => NameOf(a.DisplayName, a.Address)));
+            CC = JoinNames(headers.Cc.Select(a => NameOf(a.DisplayName, a.Address)));
             Subject = headers.Subject;
             SentOn = headers.DateSent == DateTimeOffset.MinValue ? default(DateTime) : headers.DateSent.LocalDateTime;
             Attachments = imported.Attachments.Cast<object>().ToList();
@@ -85,6 +85,14 @@ namespace Redemption
         public void Dispose()
         {
             imported = null;
+        }
+
+        /// <summary>
+        /// A recipient's display name, or its address when it has none.
+        /// </summary>
+        private static string NameOf(string displayName, string address)
+        {
+            return String.IsNullOrEmpty(displayName) ? address : displayName;
         }
 
         private static string JoinNames(IEnumerable<string> names)
