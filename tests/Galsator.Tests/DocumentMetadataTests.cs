@@ -57,6 +57,31 @@ namespace Galsator.Tests
             Assert.Equal(DateTime.Today, file.AuthoredDate);
         }
 
+        /// <summary>
+        /// A creation date that parses and a modification date that does not: the defaults.
+        /// </summary>
+        [Fact]
+        public void TranslateFallsBackToDefaultsOnAMalformedPdfDate()
+        {
+            string path = Path.Combine(Global.WorkingPath, "galsator-dated.pdf");
+            using (FileStream stream = new FileStream(path, FileMode.Create))
+            {
+                iTextSharp.text.Document pdf = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(pdf, stream);
+                pdf.AddAuthor("Ann Lee");
+                pdf.Open();
+                writer.Info.Put(iTextSharp.text.pdf.PdfName.Creationdate, new iTextSharp.text.pdf.PdfString("2024-03-15"));
+                writer.Info.Put(iTextSharp.text.pdf.PdfName.Moddate, new iTextSharp.text.pdf.PdfString("D:2024"));
+                pdf.Add(new iTextSharp.text.Paragraph("Memo"));
+                pdf.Close();
+            }
+
+            FileObject file = manager.translate(path, true);
+
+            Assert.Equal("", file.AuthorName);
+            Assert.NotEqual(new DateTime(2024, 3, 15), file.CreatedOn);
+        }
+
         [Fact]
         public void TranslatePDFDateKeepsTheDateOnly()
         {

@@ -29,12 +29,15 @@ namespace Galsator.Tests
         }
 
         /// <summary>
-        /// A .msg with no CC and no sent time: CC stays empty and the date falls back to now.
+        /// A .msg with no CC and no sent time: CC stays empty and the date falls back to now. The
+        /// extension may be written in capitals.
         /// </summary>
-        [Fact]
-        public void ReadsAMsgFileWithoutCcOrDate()
+        [Theory]
+        [InlineData("galsator-test.msg")]
+        [InlineData("galsator-test.MSG")]
+        public void ReadsAMsgFileWithoutCcOrDate(string name)
         {
-            string path = Path.Combine(Global.WorkingPath, "galsator-test.msg");
+            string path = Path.Combine(Global.WorkingPath, name);
             WriteMsg(path, "Budget", "Ann Lee", "ann@example.com", "Bob Roe");
 
             EmailInfo email = new EmailInfo(path);

@@ -64,6 +64,23 @@ namespace Galsator.Tests
             }
         }
 
+        /// <summary>
+        /// Another program holds the file open for reading: the upload only reads it too.
+        /// </summary>
+        [Fact]
+        public void AddToFolderReadsAFileThatIsOpenElsewhere()
+        {
+            string path = WriteFile("galsator-open.txt", "open notes");
+            CreateFileUploadInfo info = null;
+
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Empty(Dialogs.Run(() => info = new DocumentManager(service).addToFolder(path, service.GetFolder("f-m03-1"), "galsator-open.txt")));
+            }
+
+            Assert.Equal("open notes", Encoding.UTF8.GetString(info.file.Content.Content));
+        }
+
         [Fact]
         public void AddToFolderNamesAnEmailBySubjectAndDate()
         {
@@ -101,19 +118,22 @@ namespace Galsator.Tests
             DocumentManager manager = new DocumentManager(service);
             CreateFileUploadInfo create = manager.addToFolder(WriteFile("galsator-brief.txt", "brief"), service.GetFolder("f-m04-1"), "galsator-brief.txt");
             CheckInUploadInfo checkIn = new CheckInUploadInfo(service.GetFile("d2", false), new MemoryStream(Encoding.UTF8.GetBytes("amended answer")), "amended", false);
+            // A create request made with its content only, not through addToFolder.
+            CreateFileUploadInfo bare = new CreateFileUploadInfo(new FileObject { Name = "galsator-bare.txt", FolderId = "f-m04-1" }, new MemoryStream(Encoding.UTF8.GetBytes("bare")));
             int started = 0;
             int finished = 0;
             FileTransferManager.GetInstance().addGlobalPreTransferEventHandler((sender, e) => started++);
             FileTransferManager.GetInstance().addGlobalPostTransferEventHandler((sender, e) => finished++);
             Assert.NotEmpty(Directory.GetFiles(staging));
 
-            List<FileTransferResult> results = Upload(create, checkIn);
+            List<FileTransferResult> results = Upload(create, checkIn, bare);
 
             Assert.Equal(new[] { "N/A", "galsator-brief.txt", "True", null }, Texts(results[0]));
             Assert.Equal(new[] { "d2", "Answer.txt", "True", null }, Texts(results[1]));
             Assert.Equal("brief", Encoding.UTF8.GetString(service.GetFile(create.file.Id, true).Content.Content));
             Assert.Equal("f-m04-1", service.GetFile(create.file.Id, false).FolderId);
             Assert.Equal("amended answer", Encoding.UTF8.GetString(service.GetFile("d2", true).Content.Content));
+            Assert.Equal("bare", Encoding.UTF8.GetString(service.GetFile(bare.file.Id, true).Content.Content));
             Assert.Empty(Directory.GetFiles(staging));
             Assert.Equal(new[] { 1, 1 }, new[] { started, finished });
 
@@ -168,6 +188,24 @@ namespace Galsator.Tests
             Assert.Equal(new[] { "fileDownloadWorker", "startBulkFileDownloads", "True", null }, Texts(results.Single()));
             Assert.Equal("Acme Corporation files this complaint against Beta Holdings.", File.ReadAllText(Path.Combine(directory, "Complaint.txt")));
             Assert.Equal("Office Supplies Ltd will deliver paper monthly.", File.ReadAllText(Path.Combine(directory, "Supply agreement.txt")));
+        }
+
+        /// <summary>
+        /// A second batch while the first runs is refused, and its callback never runs.
+        /// </summary>
+        [Fact]
+        public void BulkDownloadRefusesASecondBatchWhileOneRuns()
+        {
+            string directory = EmptyFolder("galsator-busy") + Path.DirectorySeparatorChar;
+            List<FileDownloadInfo> requests = new List<FileDownloadInfo> { new FileDownloadInfo(service.GetFile("d1", false), directory) };
+            FileDownloadEventArgs done = null;
+            int refusedCallbacks = 0;
+
+            FileTransferManager.GetInstance().startBulkFileDownloads(requests, (sender, e) => done = e);
+            Assert.Throws<InvalidOperationException>(() => FileTransferManager.GetInstance().startBulkFileDownloads(requests, (sender, e) => refusedCallbacks++));
+            Dialogs.WaitFor(() => done != null);
+
+            Assert.Equal(0, refusedCallbacks);
         }
 
         [Fact]

@@ -109,9 +109,9 @@ namespace Galsator.Common.Utility
                 {
                     log.Debug("InserFile() - Creating FileUploadInfo for file id: " + file.Id);
                     // The content is read fully into memory, and a separate stream on the same
-                    // path is also handed to the upload info.
+                    // path is also handed to the upload info. Both only read the file.
                     file.Content = new FileContent { Content = GetBytes(fullPath) };
-					FileStream fs = new FileStream(fullPath, FileMode.Open); 
+					FileStream fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read); 
 					return new CreateFileUploadInfo(file, fs);
                 }
             }
@@ -126,7 +126,7 @@ namespace Galsator.Common.Utility
                 else if (e.Message.Contains("Document larger"))
                 {
                     fileName = file.Name;
-                    if (!file.Name.Contains(".")) { file.Name =  fileName;}
+                    if (!file.Name.Contains(".")) { fileName = file.Name + "." + file.ContentType; file.Name =  fileName;}
                     if (fullPath == null)
                     {
                         fullPath = Global.WorkingPath + "Galsator\\" + fileName;

@@ -201,6 +201,8 @@ namespace Galsator.Common.Utility
             }
             catch
             {
+                // A PDF may fail after its first dates were added, so start again from empty.
+                meta.Clear();
                 meta.Add("Creator", null);
                 meta.Add("Created Date", DateTime.Now);
                 meta.Add("Modified Date", DateTime.Now);

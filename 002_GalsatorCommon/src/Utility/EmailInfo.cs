@@ -23,9 +23,9 @@ namespace Galsator.Common.Utility
             Redemption.RDOSession session = Redemption.RedemptionLoader.new_RDOSession();
 
             Redemption.RDOMail item;
-            // A .msg file is opened directly. Other files are imported into Temp.msg under the
-            // working folder and saved there.
-            if (filePath.EndsWith(".msg"))
+            // A .msg file, in any case, is opened directly. Other files are imported into Temp.msg
+            // under the working folder and saved there.
+            if (filePath.EndsWith(".msg", StringComparison.OrdinalIgnoreCase))
             {
                 item = session.GetMessageFromMsgFile(filePath, false);
             }

@@ -232,7 +232,7 @@ namespace Galsator.Common.Utility
         }
 
         /// <summary>
-        /// Start bulk file downloads with a list of fileId - filePath (eg. 12345 - d:/downloads/12345_myfile.pdf) pairs
+        /// Start bulk file downloads with a list of fileId - filePath (eg. 12345 - d:/downloads/) pairs
         /// </summary>
         /// <param name="downloadRequests">list of downloadInfo objects with file ids, paths, and names</param>
         /// <param name="callback">callback function to run after all files have been downloaded</param>
@@ -240,8 +240,8 @@ namespace Galsator.Common.Utility
         public void startBulkFileDownloads(List<FileDownloadInfo> downloadRequests,
             EventHandler<FileDownloadEventArgs> callback = null, List<object> callbackArguments = null)
         {
-            // set the callback function
-            if (callback != null)
+            // set the callback function, unless a running batch makes RunWorkerAsync below throw
+            if (callback != null && !this.fileDownloadWorker.IsBusy)
             {
                 // Registered before the worker starts so it is in place when completion fires.
                 this.addOneTimePostDownloadEventHandler(callback);
@@ -256,8 +256,7 @@ namespace Galsator.Common.Utility
             // run the file downloads
             FileDownloadEventArgs arguments = new FileDownloadEventArgs(downloadRequests, null, callbackArguments);
             // RunWorkerAsync throws InvalidOperationException while a previous download is still
-            // running. The callback has already been added at that point and stays registered
-            // until the next batch completes.
+            // running. The callback was not added then, so it never runs.
             this.fileDownloadWorker.RunWorkerAsync(arguments);
             // A null downloadRequests makes this throw, but only after the worker has been started
             // with it.
@@ -350,8 +349,8 @@ namespace Galsator.Common.Utility
         public void startBulkFileUploads(List<IFileUploadInfo> uploadRequests,
             EventHandler<FileUploadEventArgs> callback = null, List<Object> callbackArguments = null)
         {
-            // set the callback function
-            if (callback != null)
+            // set the callback function, unless a running batch makes RunWorkerAsync below throw
+            if (callback != null && !this.fileUploadWorker.IsBusy)
             {
                 this.addOneTimePostUploadEventHandler(callback);
             }
@@ -387,6 +386,14 @@ namespace Galsator.Common.Utility
                     {
                         // create the file on the server
                         CreateFileUploadInfo createFileInfo = (CreateFileUploadInfo) file;
+                        // A file given without its content is sent with the staged copy.
+                        if (createFileInfo.file.Content == null)
+                        {
+                            using (Stream staged = createFileInfo.content)
+                            {
+                                createFileInfo.file.Content = new FileContent { Content = streamToByteArray(staged) };
+                            }
+                        }
 
                         officeService.CreateFile(createFileInfo.file);
 
