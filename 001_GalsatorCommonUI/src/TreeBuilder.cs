@@ -200,9 +200,10 @@ namespace Galsator.Common.UI
         public void CreateInvoiceFilterNodes(TreeNode invoiceTypeNode, int imageIndex)
         {
             List<Filter> invoiceFilters = officeService.GetInvoiceFilters();
-            // Existing children are kept; with no filters, the node is left unchanged.
+            // Existing children are replaced; with no filters, the node is left unchanged.
             if ( invoiceFilters.Count > 0)
             {
+                invoiceTypeNode.Nodes.Clear();
                 addFilterNodes(invoiceTypeNode, imageIndex, invoiceFilters);
             }
         }
@@ -210,6 +211,7 @@ namespace Galsator.Common.UI
         public void CreateEntityFilterNodes(TreeNode selectedNode, int imageIndex)
         {
             List<Filter> entityFilters = officeService.GetEntityFilters();
+            selectedNode.Nodes.Clear();
             addFilterNodes(selectedNode, imageIndex, entityFilters);
         }
 
@@ -296,7 +298,7 @@ namespace Galsator.Common.UI
         public void CreateMatterFolderNodes(TreeNode node, int imageIndex)
         {
             Matter matter = (Matter)node.Tag;
-            node.Nodes.Clear();
+            clearNodes(node);
             // The root folder itself is not shown; its children become this node's children. A
             // null root leaves the node empty.
             FolderObject rootFolder = officeService.GetFolder(matter.FolderId);
@@ -310,7 +312,7 @@ namespace Galsator.Common.UI
         public void CreateEntityFolderNodes(TreeNode node, int imageIndex)
         {
             Entity entitiy = (Entity)node.Tag;
-            node.Nodes.Clear();
+            clearNodes(node);
             FolderObject rootFolder = officeService.GetFolder(entitiy.FolderId);
 
             if (rootFolder != null)
@@ -321,7 +323,7 @@ namespace Galsator.Common.UI
 
         public void CreateChildFolderNodes(TreeNode node, FolderObject rootFolder, int imageIndex)
         {
-            node.Nodes.Clear();
+            clearNodes(node);
             List<FolderObject> childFolders = officeService.GetChildFolders(rootFolder);
             if (childFolders != null)
             {
@@ -350,6 +352,21 @@ namespace Galsator.Common.UI
                         node.Nodes.Add(folderNode);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Clears node's children on its tree's UI thread, as CreateChildFolderNodes adds them.
+        /// </summary>
+        private void clearNodes(TreeNode node)
+        {
+            if (node.TreeView.InvokeRequired)
+            {
+                node.TreeView.Invoke((MethodInvoker)(() => node.Nodes.Clear()));
+            }
+            else
+            {
+                node.Nodes.Clear();
             }
         }
 

@@ -31,8 +31,9 @@ namespace Galsator.Common.UI
 
         private void helpStripBtnHome_Click(object sender, EventArgs e)
         {
-            // Home reruns initialization, which navigates back to the help start page.
-            InitWebView();
+            // The control is already bound to its environment, so Home only navigates back to the
+            // help start page.
+            helpBrowser.Source = new Uri(Global.HELP_LINK_LOCATION, UriKind.Absolute);
         }
 
         private async void InitWebView()

@@ -171,13 +171,14 @@ namespace Galsator.Common.UI
         }
 
         /// <summary>
-        /// The typed extension is lower-cased and kept only if it equals docExt. With docExt
-        /// ".docx", "a.docx" stays "a.docx" and "a.pdf" becomes "a.pdf.docx".
+        /// The typed extension is replaced by docExt when the two match ignoring case, and kept
+        /// otherwise. With docExt ".docx", "a.DOCX" becomes "a.docx" and "a.pdf" becomes
+        /// "a.pdf.docx".
         /// </summary>
         private string addExtension(string newFileName)
         {
-            string ext = Path.GetExtension(newFileName).ToLower();
-            if (String.IsNullOrEmpty(ext) || !docExt.Equals(ext))
+            string ext = Path.GetExtension(newFileName);
+            if (String.IsNullOrEmpty(ext) || !docExt.Equals(ext, StringComparison.OrdinalIgnoreCase))
             {//user did not include the extension in the filename textbox
                 return newFileName + docExt;
             }

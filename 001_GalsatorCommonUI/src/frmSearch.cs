@@ -42,8 +42,7 @@ namespace Galsator.Common.UI
 
         private void InitializeSearchFilter(bool invoicing)
         {
-            // With no settings the combo stays unbound. Later handlers cast SelectedItem to
-            // KeyValuePair and need it bound.
+            // With no settings the combo stays unbound, and the hint and the search do nothing.
             Settings settings = officeService.GetSettings();
             if (settings != null)
             {
@@ -78,7 +77,7 @@ namespace Galsator.Common.UI
 
         private void displaySearchHint()
         {
-            string selectItem = ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
+            string selectItem = searchFilter.SelectedItem == null ? "" : ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
 
             if (selectItem.ToLower() == "matters")
             {
@@ -124,13 +123,14 @@ namespace Galsator.Common.UI
 
         private void Search_Click(object sender, EventArgs e)
         {
-            string selectItem = ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
+            string selectItem = searchFilter.SelectedItem == null ? "" : ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
             string text = SearchText.Text;
 
             // Reset the datasource every time Search button is clicked
             searchedData.Items.Clear();
 
-            if (text != "" && selectItem != "")
+            // An empty box, or one still showing a hint, searches nothing.
+            if (!stringArray.Contains(text) && selectItem != "")
             {
                 // Matters and entities ask only for the first page of PageSize results. Invoices
                 // are searched by text alone.
@@ -238,6 +238,7 @@ namespace Galsator.Common.UI
                 // only after the summary is dismissed.
                 frmInvoiceSummary invoiceSummary = new frmInvoiceSummary(officeService, invoice, refresh);
                 invoiceSummary.ShowDialog();
+                invoiceSummary.Dispose();
                 Close();
             }
         }

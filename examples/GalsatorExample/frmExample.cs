@@ -81,12 +81,10 @@ namespace Galsator.Example
             }
             else if (node.Name == ApplicationConstant.ENTITY_TREE_PARENT_NAME)
             {
-                node.Nodes.Clear();
                 treeBuilder.CreateEntityFilterNodes(node, 0);
             }
             else if (node.Name == ApplicationConstant.INVOICE_TREE_PARENT_NAME)
             {
-                node.Nodes.Clear();
                 treeBuilder.CreateInvoiceFilterNodes(node, 0);
             }
             else if (node.Tag is Filter)

@@ -45,12 +45,16 @@ namespace Galsator.Tests
         /// the name.
         /// </summary>
         [Theory]
-        [InlineData("Amended complaint", "Amended complaint.txt")]
-        [InlineData("Claim.TXT", "Claim.txt")]
-        [InlineData("Claim.pdf", "Claim.pdf.txt")]
-        public void RenamesTheDocumentKeepingItsExtension(string newName, string expected)
+        [InlineData("Complaint.txt", "Amended complaint", "Amended complaint.txt")]
+        [InlineData("Complaint.txt", "Claim.TXT", "Claim.txt")]
+        [InlineData("Complaint.TXT", "Claim.TXT", "Claim.TXT")]
+        [InlineData("Complaint.txt", "Claim.pdf", "Claim.pdf.txt")]
+        public void RenamesTheDocumentKeepingItsExtension(string stored, string newName, string expected)
         {
             bool completed;
+            Common.Rest.Model.FileObject complaint = service.GetFile("d1", false);
+            complaint.Name = stored;
+            service.UpdateFile(complaint);
 
             Assert.Empty(Rename(newName, out completed));
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Galsator.Common.Rest.Model;
+using Galsator.Common.Rest.Service;
 using Galsator.Common.UI;
 using Galsator.Stubs;
 using GalsatorOutlookAddIn;
@@ -15,9 +17,10 @@ namespace Galsator.Tests
 
         /// <summary>
         /// Searches the kind at that place in the form's list for text, then picks the first result
-        /// when there is one. The form is left open only when nothing is picked.
+        /// when there is one, handing each modal form it opens to seen. The form is left open only
+        /// when nothing is picked.
         /// </summary>
-        private frmSearch Search(int kind, string text, List<Form> modal = null)
+        private frmSearch Search(int kind, string text, System.Action<Form> seen = null)
         {
             frmSearch form = new frmSearch(service, true, () => refreshes++);
             form.Show();
@@ -28,7 +31,7 @@ namespace Galsator.Tests
             if (results.Items.Count > 0)
             {
                 results.SelectedIndex = 0;
-                Dialogs.Run(() => Dialogs.Raise(results, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)), modal == null ? (System.Action<Form>)null : modal.Add);
+                Dialogs.Run(() => Dialogs.Raise(results, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)), seen);
             }
             return form;
         }
@@ -51,12 +54,44 @@ namespace Galsator.Tests
         public void OpensTheSummaryOfAPickedInvoice()
         {
             List<Form> modal = new List<Form>();
+            string[] texts = null;
 
-            frmSearch form = Search(2, "inv-1003", modal);
+            frmSearch form = Search(2, "inv-1003", f =>
+            {
+                modal.Add(f);
+                texts = f.Controls.Cast<Control>().Select(c => c.Text).ToArray();
+            });
 
-            frmInvoiceSummary summary = Assert.IsType<frmInvoiceSummary>(modal.Single());
-            Assert.Equal(new[] { "INV-1003 Office Supplies Ltd", "i3" }, summary.Controls.Cast<Control>().Select(c => c.Text));
+            Assert.IsType<frmInvoiceSummary>(modal.Single());
+            Assert.Equal(new[] { "INV-1003 Office Supplies Ltd", "i3" }, texts);
             Assert.True(form.IsDisposed);
+        }
+
+        /// <summary>
+        /// The server stand-in answering no settings, so the form offers no kind to search.
+        /// </summary>
+        private class NoSettingsService : InMemoryOfficeService, IOfficeService
+        {
+            public new Settings GetSettings()
+            {
+                return null;
+            }
+        }
+
+        [Fact]
+        public void SearchesNothingWithoutSettings()
+        {
+            using (frmSearch form = new frmSearch(new NoSettingsService(), true, () => refreshes++))
+            {
+                form.Show();
+                TextBox text = Dialogs.Find<TextBox>(form, "SearchText");
+                Dialogs.Raise(text, "OnLeave", System.EventArgs.Empty);
+                text.Text = "acme";
+                Dialogs.Raise(Dialogs.Find<PictureBox>(form, "Search"), "OnClick", System.EventArgs.Empty);
+
+                Assert.False(Dialogs.Find<ListBox>(form, "searchedData").Visible);
+                Assert.False(Dialogs.Find<Label>(form, "noData").Visible);
+            }
         }
 
         [Fact]

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Galsator.Common.Helpers;
 using Galsator.Common.Rest.Model;
@@ -29,8 +31,7 @@ namespace Galsator.Tests
         }
 
         /// <summary>
-        /// The tree as the add-in expands it, the entity and invoice roots cleared of their dummy
-        /// child first.
+        /// The tree as the add-in expands it; the entity root is expanded twice.
         /// </summary>
         [Fact]
         public void BuildsTheNavigationTree()
@@ -50,7 +51,7 @@ namespace Galsator.Tests
             Assert.Same(acme, builder.findParent(acme.Nodes[1]));
 
             TreeNode entities = tree.Nodes[3];
-            entities.Nodes.Clear();
+            builder.CreateEntityFilterNodes(entities, 0);
             builder.CreateEntityFilterNodes(entities, 0);
             Assert.Equal(new[] { "Clients", "Vendors" }, Texts(entities));
             builder.CreateEntityNodes(entities.Nodes[0], 20, 1, 0);
@@ -61,7 +62,6 @@ namespace Galsator.Tests
             Assert.Equal("e1", builder.findEntity(acmeCorporation.Nodes[0]).Id);
 
             TreeNode invoices = tree.Nodes[4];
-            invoices.Nodes.Clear();
             builder.CreateInvoiceFilterNodes(invoices, 0);
             Assert.Equal(new[] { "Open Invoices", "Paid Invoices" }, Texts(invoices));
             builder.CreateInvoiceNodes(invoices.Nodes[0], 20, 1, 0);
@@ -96,6 +96,43 @@ namespace Galsator.Tests
 
             string[] texts = Texts(filter);
             Assert.Equal(new[] { count.ToString(), first, last }, new[] { texts.Length.ToString(), texts.First(), texts.Last() });
+        }
+
+        /// <summary>
+        /// Folders loaded off the UI thread, while the tree is on screen: every change to the tree
+        /// is made on its own thread.
+        /// </summary>
+        [Fact]
+        public void FillsFoldersFromAWorkerThread()
+        {
+            builder.CreateMatterFilterNodes(tree.Nodes[1]);
+            builder.CreateMatterNodes(tree.Nodes[1].Nodes[0], 20, 1);
+            TreeNode acme = tree.Nodes[1].Nodes[0].Nodes[0];
+            Exception failure = null;
+            bool done = false;
+            using (Form owner = new Form())
+            {
+                owner.Controls.Add(tree);
+                owner.Show();
+                Control.CheckForIllegalCrossThreadCalls = true;
+                new Thread(() =>
+                {
+                    try
+                    {
+                        builder.CreateMatterFolderNodes(acme, 0);
+                    }
+                    catch (Exception e)
+                    {
+                        failure = e;
+                    }
+                    done = true;
+                }).Start();
+                Dialogs.WaitFor(() => done);
+                Control.CheckForIllegalCrossThreadCalls = false;
+            }
+
+            Assert.Null(failure);
+            Assert.Equal(new[] { "Correspondence", "Pleadings" }, Texts(acme));
         }
 
         [Fact]
