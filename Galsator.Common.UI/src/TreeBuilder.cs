@@ -311,9 +311,9 @@ namespace Galsator.Common.UI
 
         public void CreateEntityFolderNodes(TreeNode node, int imageIndex)
         {
-            Entity entitiy = (Entity)node.Tag;
+            Entity entity = (Entity)node.Tag;
             clearNodes(node);
-            FolderObject rootFolder = officeService.GetFolder(entitiy.FolderId);
+            FolderObject rootFolder = officeService.GetFolder(entity.FolderId);
 
             if (rootFolder != null)
             {
@@ -377,8 +377,8 @@ namespace Galsator.Common.UI
         {
             selectedNode.Nodes.Clear();
             // selectedNode's Tag must be a Filter. Paging follows the same rules as matters.
-            List<Entity> entties = officeService.GetFilteredEntities((Filter)selectedNode.Tag, pageNumber, pageSize);
-            foreach (Entity entity in entties)
+            List<Entity> entities = officeService.GetFilteredEntities((Filter)selectedNode.Tag, pageNumber, pageSize);
+            foreach (Entity entity in entities)
             {
                 TreeNode entityNode = new TreeNode(entity.Name)
                 {
@@ -402,7 +402,7 @@ namespace Galsator.Common.UI
                 }
             }
 
-            if (entties.Count == pageSize)
+            if (entities.Count == pageSize)
             {
                 int entityCount = officeService.GetFilteredEntities((Filter)selectedNode.Tag, pageNumber + 1, pageSize).Count;
                 if (entityCount > 0)

@@ -30,7 +30,7 @@ namespace Galsator.Common.UI
         /// These texts must match the hints written by displaySearchHint. The empty string lets an
         /// empty box count as showing a hint.
         /// </summary>
-        private string[] stringArray = new string[] { "Search Matters by name or number", "Search Entities by name", "Search Invoices by number, Vendor name, Matter name or number", "" };
+        private string[] searchHints = new string[] { "Search Matters by name or number", "Search Entities by name", "Search Invoices by number, Vendor name, Matter name or number", "" };
 
         public frmSearch(IOfficeService officeService, bool invoicing, Action refresh)
         {
@@ -97,7 +97,7 @@ namespace Galsator.Common.UI
         private void SearchText_Enter(object sender, EventArgs e)
         {
             // Focusing the box clears a hint, so the user types into an empty box in black text.
-            if (stringArray.Contains(SearchText.Text))
+            if (searchHints.Contains(SearchText.Text))
             {
                 this.SearchText.Text = "";
                 SearchText.ForeColor = Color.Black;
@@ -108,7 +108,7 @@ namespace Galsator.Common.UI
         {
             // Leaving an empty box, or one still showing a hint, restores the grey hint and hides
             // the results.
-            if (stringArray.Contains(SearchText.Text))
+            if (searchHints.Contains(SearchText.Text))
             {
                 displaySearchHint();
                 searchedData.Visible = false;
@@ -130,7 +130,7 @@ namespace Galsator.Common.UI
             searchedData.Items.Clear();
 
             // An empty box, or one still showing a hint, searches nothing.
-            if (!stringArray.Contains(text) && selectItem != "")
+            if (!searchHints.Contains(text) && selectItem != "")
             {
                 // Matters and entities ask only for the first page of PageSize results. Invoices
                 // are searched by text alone.

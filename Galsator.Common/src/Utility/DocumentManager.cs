@@ -75,10 +75,10 @@ namespace Galsator.Common.Utility
         /// Any path not ending in ".eml" is treated as .msg. The name becomes
         /// subject_date.extension, with the date in the current culture's default format.
         /// </summary>
-        private FileObject handleEmailItem(string emlFile)
+        private FileObject handleEmailItem(string emailFile)
         {
             string extension;
-            if (emlFile.EndsWith(".eml"))
+            if (emailFile.EndsWith(".eml"))
             {
                 extension = "eml";
             }
@@ -88,14 +88,14 @@ namespace Galsator.Common.Utility
             }
             FileObject file = new FileObject();
             file.EmailInfo = new Galsator.Common.Rest.Model.EmailInfo();
-            Galsator.Common.Utility.EmailInfo emlInfo = new Galsator.Common.Utility.EmailInfo(emlFile);
-            file.EmailInfo.From = emlInfo.from;
-            file.EmailInfo.Subject = emlInfo.subject;
-            file.EmailInfo.To = emlInfo.getToAsString();
-            file.EmailInfo.Cc = emlInfo.getCcAsString();
-            file.EmailInfo.Date = emlInfo.date;
-            file.Name = emlInfo.subject + "_" + emlInfo.date + "." + extension;
-            file.AuthoredDate = emlInfo.date;
+            Galsator.Common.Utility.EmailInfo emailInfo = new Galsator.Common.Utility.EmailInfo(emailFile);
+            file.EmailInfo.From = emailInfo.from;
+            file.EmailInfo.Subject = emailInfo.subject;
+            file.EmailInfo.To = emailInfo.getToAsString();
+            file.EmailInfo.Cc = emailInfo.getCcAsString();
+            file.EmailInfo.Date = emailInfo.date;
+            file.Name = emailInfo.subject + "_" + emailInfo.date + "." + extension;
+            file.AuthoredDate = emailInfo.date;
             return file;
         }
         /// <summary>

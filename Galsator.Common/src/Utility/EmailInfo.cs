@@ -40,7 +40,7 @@ namespace Galsator.Common.Utility
             // Produces the form "Name" <address>.
             from = "\"" + item.SenderName + "\" <" + item.SenderEmailAddress + ">";
             string MsgTo = item.To;
-            string MsgSentTO = item.CC;
+            string MsgCC = item.CC;
 
 
             date = item.SentOn;
@@ -62,9 +62,9 @@ namespace Galsator.Common.Utility
             }
 
             // Unlike To, a blank CC adds no entries.
-            if (!String.IsNullOrWhiteSpace(MsgSentTO))
+            if (!String.IsNullOrWhiteSpace(MsgCC))
             {
-                foreach (string str in MsgSentTO.Split(';'))
+                foreach (string str in MsgCC.Split(';'))
                 {
                     cc.Add(str + ",");
                 }

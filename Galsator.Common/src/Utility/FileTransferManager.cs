@@ -822,10 +822,10 @@ namespace Galsator.Common.Utility
                         {
                             // Fetches the content from the server when it was not supplied. A
                             // missing file sets the warning flag.
-                            FileObject file1 = officeService.GetFile(doc.Id, true);
-                            if (file1 != null)
+                            FileObject serverFile = officeService.GetFile(doc.Id, true);
+                            if (serverFile != null)
                             {
-                                doc.Content = file1.Content;
+                                doc.Content = serverFile.Content;
                             }
                             if (doc.Content != null)
                             {
