@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Galsator.Common.Helpers;
 using Galsator.Common.Rest.Service;
 using Galsator.Common.Rest.Model;
 using Galsator.Common.Utility;
@@ -456,7 +457,7 @@ namespace Galsator.Common.UI
             {
                 TreeNode entityTypeNode = new TreeNode("Entities");
                 // This node has no Tag, so the Name key is how it is recognised.
-                entityTypeNode.Name = "EntitiesParent";
+                entityTypeNode.Name = ApplicationConstant.ENTITY_TREE_PARENT_NAME;
                 entityTypeNode.ImageIndex = imageIndex;
                 entityTypeNode.SelectedImageIndex = imageIndex;
                 // add a dummy child, so the treeView can show the +\- glyph
@@ -476,7 +477,7 @@ namespace Galsator.Common.UI
             if (settings != null && settings.InvoicingEnabled != null && (bool)settings.InvoicingEnabled)
             {
                 TreeNode invoiceTypeNode = new TreeNode("Invoices");
-                invoiceTypeNode.Name = "InvoiceParent";
+                invoiceTypeNode.Name = ApplicationConstant.INVOICE_TREE_PARENT_NAME;
                 invoiceTypeNode.ImageIndex = imageIndex;
                 invoiceTypeNode.SelectedImageIndex = imageIndex;
                 // add a dummy child, so the treeView can show the +\- glyph
