@@ -73,7 +73,7 @@ namespace Galsator.Common.UI
         {
             // Drag events report screen coordinates, so they must be converted before hit-testing.
             Point point = this.PointToClient(new Point(x, y));
-            return this.GetItemAt(point.X, point.Y); ;
+            return this.GetItemAt(point.X, point.Y);
         }
 
         protected override void OnDragOver(DragEventArgs e)

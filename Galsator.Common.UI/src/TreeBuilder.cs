@@ -122,9 +122,6 @@ namespace Galsator.Common.UI
         {
             bool IsReadOnly = true;
 
-            // check Entity settings
-            SettingsManager settingsManager = new SettingsManager(officeService);
-
             if (node != null && node.Tag != null)
             {
                 // Entity

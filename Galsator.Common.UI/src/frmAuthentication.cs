@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Galsator.Common.Helpers;
-using Galsator.Common.UI;
 using Galsator.Common.Rest.Service;
 
 namespace Galsator.Common.UI

@@ -38,10 +38,8 @@ namespace Galsator.Common.UI
 
         private async void InitWebView()
         {
-            String folderLocation="";
-            CoreWebView2Environment webView2Environment = null;
-            folderLocation = Path.GetTempPath();
-            webView2Environment = await CoreWebView2Environment.CreateAsync(null, folderLocation);
+            String folderLocation = Path.GetTempPath();
+            CoreWebView2Environment webView2Environment = await CoreWebView2Environment.CreateAsync(null, folderLocation);
             // The control is bound to this environment before Source is set, so navigation uses
             // the temp-folder environment.
             await helpBrowser.EnsureCoreWebView2Async(webView2Environment);

@@ -139,9 +139,7 @@ namespace Galsator.Common.UI
                 {
                     MatterSearch matterSearch = new MatterSearch();
                     matterSearch.Name = text;
-                    List<Matter> matters = new List<Matter>();
-
-                    matters = officeService.searchMatters(matterSearch, 1, pageSize);
+                    List<Matter> matters = officeService.searchMatters(matterSearch, 1, pageSize);
                     if (matters != null)
                     {
                         foreach (Matter matter in matters)
@@ -154,9 +152,7 @@ namespace Galsator.Common.UI
                 {
                     EntitySearch entitySearch = new EntitySearch();
                     entitySearch.Name = text;
-                    List<Entity> entities = new List<Entity>();
-
-                    entities = officeService.searchEntities(entitySearch, 1, pageSize);
+                    List<Entity> entities = officeService.searchEntities(entitySearch, 1, pageSize);
                     if (entities != null)
                     {
                         foreach (Entity entity in entities)
@@ -167,8 +163,7 @@ namespace Galsator.Common.UI
                 }
                 else if (selectItem.ToLower() == "invoices")
                 {
-                    List<Invoice> invoices = new List<Invoice>();
-                    invoices = officeService.searchInvoices(text);
+                    List<Invoice> invoices = officeService.searchInvoices(text);
                     if (invoices != null)
                     {
                         foreach (Invoice invoice in invoices)
@@ -179,7 +174,7 @@ namespace Galsator.Common.UI
                 }
 
                 // Show "No results match your search criteria" if no result is returned
-                noData.Visible = searchedData.Items.Count == 0 ? true : false;
+                noData.Visible = searchedData.Items.Count == 0;
             }
 
             if (searchedData.Items.Count != 0)

@@ -23,8 +23,7 @@ namespace Galsator.Common.UI
                 row[1] = result;
                 if (file.error == null) row[2] = "N/A"; else row[2] = file.error.Message;
 
-                ListViewItem temp = new ListViewItem(row);
-                resultsListView.Items.Add(temp);
+                resultsListView.Items.Add(new ListViewItem(row));
             }
         }
     }

@@ -23,9 +23,7 @@ namespace Galsator.Common.Helpers
 
         public string GetFileExtension()
         {
-            var ext = Path.GetExtension(file.Name);
-
-            return ext ?? null;
+            return Path.GetExtension(file.Name);
         }
 
         /// <summary>

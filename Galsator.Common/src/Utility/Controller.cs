@@ -100,7 +100,7 @@ namespace Galsator.Common.Utility
                 file.Size = Convert.ToInt32(fi.Length);
                 // 1048576 bytes make one MB, so 15728640 bytes give 15.0.
                 float MB = fi.Length / 1048576.0f;
-                float sizeLimit = (float)settings.DocumentUploadSizeLimit;
+                float sizeLimit = settings.DocumentUploadSizeLimit;
                 if (MB > sizeLimit)
                 {
                     Global.ShowWarning("Size of " + fileName + " (" + MB + " MB) exceeds the file upload limit of " + settings.DocumentUploadSizeLimit + " MB");

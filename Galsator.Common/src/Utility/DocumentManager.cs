@@ -10,7 +10,6 @@ using DocumentFormat.OpenXml.Packaging;
 using System.Text.RegularExpressions;
 using System.Linq;
 using static Galsator.Common.Utility.FileTransferManager;
-using Exception = System.Exception;
 
 namespace Galsator.Common.Utility
 {
@@ -45,7 +44,6 @@ namespace Galsator.Common.Utility
                 {
                     file = item;
                 }
-                file.Name = file.Name;
                 // The folder id has to be set before InsertFile builds the upload info from this
                 // object.
                 file.FolderId = folder.Id;
@@ -131,15 +129,15 @@ namespace Galsator.Common.Utility
                 {
                     case ".docx":
                         doc = WordprocessingDocument.Open(filename, false);
-                        meta = officeFileMetaData((OpenXmlPackage)doc);
+                        meta = officeFileMetaData(doc);
                         break;
                     case ".xlsx":
                         doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(filename, false);
-                        meta = officeFileMetaData((OpenXmlPackage)doc);
+                        meta = officeFileMetaData(doc);
                         break;
                     case ".pptx":
                         doc = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(filename, false);
-                        meta = officeFileMetaData((OpenXmlPackage)doc);
+                        meta = officeFileMetaData(doc);
                         break;
                     case ".pdf":
                         iTextSharp.text.pdf.PdfReader pdf = new iTextSharp.text.pdf.PdfReader(filename);
@@ -268,24 +266,23 @@ namespace Galsator.Common.Utility
             }
 
             // If the file does not exist, an empty object is returned.
-            if (File.Exists(filePath.ToString()))
+            if (File.Exists(filePath))
             {
                 Dictionary<String, Object> meta = new Dictionary<string, object>();
                 // These defaults are kept for types that carry no readable metadata. For those,
                 // only AuthoredDate is set.
                 meta["Created Date"] = DateTime.Now;
                 meta["Modified Date"] = DateTime.Now;
-                if (filePath.ToString().EndsWith(".docx")
-                    || filePath.ToString().EndsWith(".xlsx")
-                    || filePath.ToString().EndsWith(".pptx")
-                    || filePath.ToString().EndsWith(".pdf"))
+                if (filePath.EndsWith(".docx")
+                    || filePath.EndsWith(".xlsx")
+                    || filePath.EndsWith(".pptx")
+                    || filePath.EndsWith(".pdf"))
                 {
-                    meta = getOfficeObjectMetaData(filePath.ToString());
+                    meta = getOfficeObjectMetaData(filePath);
                     populateOfficeInformation(doc, meta);
                 }
                 doc.AuthoredDate = getMetadataObject("Created Date", meta) != null ? (DateTime?)getMetadataObject("Created Date", meta) : DateTime.Now;
                 doc.Name = info.Name;
-                string extension = Path.GetExtension(info.Name).ToLower();
             }
             return doc;
         }
@@ -328,7 +325,6 @@ namespace Galsator.Common.Utility
         /// </summary>
         public void moveDocument(FileObject toMove, FolderObject newFolder)
         {
-            string error = string.Empty;
             try
             {
                 officeService.MoveFile(toMove, newFolder);

@@ -114,9 +114,8 @@ namespace Galsator.Common.Utility
             FileStream emlFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             byte[] emlByte = new byte[emlFile.Length];
             int length = Convert.ToInt32(emlFile.Length);
-            int readIndex = Convert.ToInt32(0);
 
-            emlFile.Read(emlByte, readIndex, length);
+            emlFile.Read(emlByte, 0, length);
             emlFile.Close();
 
             return System.Text.Encoding.Default.GetString(emlByte);

@@ -413,7 +413,7 @@ namespace Galsator.Common.Utility
                         //CheckIn file content
                         FileContent fileContent = new FileContent();
                         // The whole stream is buffered in memory. The stream is not closed here.
-                        fileContent.Content = Utility.FileTransferManager.streamToByteArray(checkInInfo.content);
+                        fileContent.Content = streamToByteArray(checkInInfo.content);
                         fileContent.FileId = checkInInfo.fileID;
 
                         FileCheckIn fileCheckIn = new FileCheckIn();
