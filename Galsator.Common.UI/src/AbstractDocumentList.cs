@@ -130,7 +130,7 @@ namespace Galsator.Common.UI
             UserSettings.getInstance().SortDocColumn = col;
             UserSettings.getInstance().SortDocDirection = sortDirection;
 
-            // Set the list sorter from the ConlumnClick parameters
+            // Set the list sorter from the ColumnClick parameters
             this.ListViewItemSorter = new ListViewItemComparer(col, sortDirection);
             
             if (sortDirection == SORT_ASC)

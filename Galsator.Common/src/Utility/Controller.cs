@@ -107,7 +107,7 @@ namespace Galsator.Common.Utility
                 }
                 else
                 {
-                    log.Debug("InserFile() - Creating FileUploadInfo for file id: " + file.Id);
+                    log.Debug("InsertFile() - Creating FileUploadInfo for file id: " + file.Id);
                     // The content is read fully into memory, and a separate stream on the same
                     // path is also handed to the upload info. Both only read the file.
                     file.Content = new FileContent { Content = GetBytes(fullPath) };

@@ -97,7 +97,7 @@ namespace Galsator.Common.Utility
             return file;
         }
         /// <summary>
-        /// Copys a document to a new folder.
+        /// Copies a document to a new folder.
         /// </summary>
         /// <param name="toCopy">The document that will be copied</param>
         /// <param name="newFolder">The destination folder of the copied document</param>
@@ -115,7 +115,7 @@ namespace Galsator.Common.Utility
         }
 
         /// <summary>
-        /// Gets the OpenXml metadata for any OpenXml based extention
+        /// Gets the OpenXml metadata for any OpenXml based extension
         /// </summary>
         private Dictionary<string, Object> getOfficeObjectMetaData(String filename)
         {
@@ -302,7 +302,7 @@ namespace Galsator.Common.Utility
         }
 
         /// <summary>
-        /// Function to let us not worry about exceptions when gettng the specific object from metadata
+        /// Function to let us not worry about exceptions when getting the specific object from metadata
         /// </summary>
         public Object getMetadataObject(String key, Dictionary<String, Object> metadata)
         {

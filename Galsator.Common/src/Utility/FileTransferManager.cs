@@ -260,7 +260,7 @@ namespace Galsator.Common.Utility
             this.fileDownloadWorker.RunWorkerAsync(arguments);
             // A null downloadRequests makes this throw, but only after the worker has been started
             // with it.
-            log.Info("FileTransferManger - startBulkFileDownloads() has started with " + downloadRequests.Count
+            log.Info("FileTransferManager - startBulkFileDownloads() has started with " + downloadRequests.Count
                 + " files");
         }
 
@@ -365,7 +365,7 @@ namespace Galsator.Common.Utility
             FileUploadEventArgs arguments = new FileUploadEventArgs(uploadRequests, null, callbackArguments);
             // Throws InvalidOperationException if an upload batch is already running.
             this.fileUploadWorker.RunWorkerAsync(arguments);
-            log.Info("FileTransferManger - startBulkFileUploads() has started with " + uploadRequests.Count
+            log.Info("FileTransferManager - startBulkFileUploads() has started with " + uploadRequests.Count
                     + " files");
         }
 
@@ -448,7 +448,7 @@ namespace Galsator.Common.Utility
             // remove the file transfer directory of all the files that have been uploaded
             if (Directory.Exists(FILE_TRANSFER_DIRECTORY))
             {
-                log.Info("FileTransferManger - Deleting files from temp folder...");
+                log.Info("FileTransferManager - Deleting files from temp folder...");
                 foreach (string file in System.IO.Directory.GetFiles(FILE_TRANSFER_DIRECTORY)) 
                 {
                     // An IOException here, for example on a locked file, escapes the handler
@@ -477,7 +477,7 @@ namespace Galsator.Common.Utility
             // remove one-time event handlers
             this.removeOneTimePostUploadEventHandlers();
 
-            log.Info("FileTransferManger - startBulkFileUploads() completed.");
+            log.Info("FileTransferManager - startBulkFileUploads() completed.");
         }
 
         /// <summary>
@@ -674,7 +674,7 @@ namespace Galsator.Common.Utility
         }
 
         /// <summary>
-        /// Encapsulates the result of a single file tranfser (upload or download)
+        /// Encapsulates the result of a single file transfer (upload or download)
         /// </summary>
         public class FileTransferResult
         {
