@@ -296,7 +296,7 @@ namespace Galsator.Common.UI
         public void CreateMatterFolderNodes(TreeNode node, int imageIndex)
         {
             Matter matter = (Matter)node.Tag;
-            clearNodes(node);
+            runOnTreeThread(node, () => node.Nodes.Clear());
             // The root folder itself is not shown; its children become this node's children. A
             // null root leaves the node empty.
             FolderObject rootFolder = officeService.GetFolder(matter.FolderId);
@@ -310,7 +310,7 @@ namespace Galsator.Common.UI
         public void CreateEntityFolderNodes(TreeNode node, int imageIndex)
         {
             Entity entity = (Entity)node.Tag;
-            clearNodes(node);
+            runOnTreeThread(node, () => node.Nodes.Clear());
             FolderObject rootFolder = officeService.GetFolder(entity.FolderId);
 
             if (rootFolder != null)
@@ -321,7 +321,7 @@ namespace Galsator.Common.UI
 
         public void CreateChildFolderNodes(TreeNode node, FolderObject rootFolder, int imageIndex)
         {
-            clearNodes(node);
+            runOnTreeThread(node, () => node.Nodes.Clear());
             List<FolderObject> childFolders = officeService.GetChildFolders(rootFolder);
             if (childFolders != null)
             {
@@ -338,33 +338,23 @@ namespace Galsator.Common.UI
                     
                     // Service calls run on the calling thread, while adding the node is marshalled
                     // to the tree's UI thread. node must already belong to a TreeView.
-                    if (node.TreeView.InvokeRequired)
-                    {
-                        node.TreeView.Invoke((MethodInvoker)(()=>
-                        {
-                            node.Nodes.Add(folderNode);
-                        }));
-                    }
-                    else
-                    {
-                        node.Nodes.Add(folderNode);
-                    }
+                    runOnTreeThread(node, () => node.Nodes.Add(folderNode));
                 }
             }
         }
 
         /// <summary>
-        /// Clears node's children on its tree's UI thread, as CreateChildFolderNodes adds them.
+        /// Runs action on the UI thread of node's tree, which node must already belong to.
         /// </summary>
-        private void clearNodes(TreeNode node)
+        private void runOnTreeThread(TreeNode node, MethodInvoker action)
         {
             if (node.TreeView.InvokeRequired)
             {
-                node.TreeView.Invoke((MethodInvoker)(() => node.Nodes.Clear()));
+                node.TreeView.Invoke(action);
             }
             else
             {
-                node.Nodes.Clear();
+                action();
             }
         }
 

@@ -75,9 +75,18 @@ namespace Galsator.Common.UI
             }
         }
 
+        /// <summary>
+        /// The kind picked in the combo ("Matters", "Entities" or "Invoices"), or "" while it is
+        /// unbound.
+        /// </summary>
+        private string selectedKind()
+        {
+            return searchFilter.SelectedItem == null ? "" : ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
+        }
+
         private void displaySearchHint()
         {
-            string selectItem = searchFilter.SelectedItem == null ? "" : ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
+            string selectItem = selectedKind();
 
             if (selectItem.ToLower() == "matters")
             {
@@ -123,7 +132,7 @@ namespace Galsator.Common.UI
 
         private void Search_Click(object sender, EventArgs e)
         {
-            string selectItem = searchFilter.SelectedItem == null ? "" : ((KeyValuePair<string, string>)searchFilter.SelectedItem).Value;
+            string selectItem = selectedKind();
             string text = SearchText.Text;
 
             // Reset the datasource every time Search button is clicked
